@@ -1,0 +1,67 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class RitualUI : MonoBehaviour
+{
+    public Sprite defaultSprite;
+
+    private Image uiImage;
+    private GameObject player;
+    private RitualManager ritualMngr;
+    private int thisIndex;
+
+    void Start()
+    {
+        uiImage = GetComponent<Image>();
+        player = GameObject.FindGameObjectWithTag("Player");
+        ritualMngr = GameObject.Find("Handler").GetComponent<RitualManager>();
+        // The slot index is the last character of the object's name.
+        thisIndex = int.Parse(name.Substring(name.Length - 1, 1));
+    }
+
+    // Called on button Click.
+    public void ClickHandler()
+    {
+        // When the element is clicked, try to latch a latched item from player inventory.
+        GameObject latchedObject = GameObject.Find("$latched");
+        Image latchedImage = latchedObject.GetComponent<Image>();
+
+        if (latchedImage.enabled)
+        {
+            int removeInvID = latchedObject.GetComponent<DragableElementUI>().inventoryID;
+            bool shouldRemove = false;
+
+            // Only allow picking of non-consumables.
+            if (latchedImage.sprite.name != "health_potion" && latchedImage.sprite.name != "magicka_potion")
+            {
+                shouldRemove = true;
+                uiImage.sprite = latchedImage.sprite;
+
+                // Item has latched; notify RitualManager.
+                ritualMngr.UpdateItems(thisIndex, uiImage.sprite.name);
+            }
+
+            // Remove item from UI mask and player's inventory.
+            latchedImage.sprite = null;
+            latchedImage.enabled = false;
+
+            if (shouldRemove)
+                player.GetComponent<PlayerInventory>().RemoveItem(removeInvID);
+        }
+        else if(uiImage.sprite != defaultSprite)
+        {
+            // Replace current element with latched element.
+            GameObject temp = new GameObject();
+            temp.AddComponent<SpriteRenderer>().sprite = uiImage.sprite;
+            // The stored clone is left active in the scene.
+            player.GetComponent<PlayerInventory>().AddItem(Instantiate(temp));
+            Destroy(temp);
+
+            uiImage.sprite = defaultSprite;
+
+            // Attribute has been removed; notify RitualManager.
+            ritualMngr.UpdateItems(thisIndex, null);
+
+        }
+    }
+}
