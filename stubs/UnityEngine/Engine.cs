@@ -54,7 +54,8 @@ namespace UnityEngine
                 body.transform.position += body.velocity * frameTime;
 
             // Each side hears of a contact once, when it begins. A pair that a script pulled apart
-            // again in its message is not kept, so touching it again is a new contact.
+            // again in its message is not kept, so touching it again is a new contact. The scene is
+            // read again here, as Update may have shown, hidden or made objects.
             List<Collider2D> colliders = Active().SelectMany(o => o.components.OfType<Collider2D>()).ToList();
             HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
