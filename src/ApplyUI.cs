@@ -39,8 +39,8 @@ public class ApplyUI : MonoBehaviour
             latchedImage.sprite = null;
             latchedImage.enabled = false;
 
-            // IncrementHP and IncrementMP return false when the stat hit its cap of 16, so a
-            // potion used at full stats is not consumed.
+            // IncrementHP and IncrementMP return false when the stat was at its cap of 16 already, so
+            // a potion used at full stats is not consumed.
             if (shouldRemove)
                 GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerInventory>().RemoveItem(removeInvID);
         }

@@ -46,9 +46,10 @@ public class PlayerState : MonoBehaviour
         // Max health cap.
         if (health > 16)
         {
+            // Returning false tells callers such as potions that nothing was gained, as health was
+            // at the cap already.
+            bHasIncremented = health - value < 16;
             health = 16;
-            // Returning false tells callers such as potions that nothing was gained.
-            bHasIncremented = false;
         }
 
         // Game over.
@@ -71,8 +72,8 @@ public class PlayerState : MonoBehaviour
         // Magicka cap.
         if (magicka > 16)
         {
+            bHasIncremented = magicka - value < 16;
             magicka = 16;
-            bHasIncremented = false;
         }  
 
         UpdateMP();

@@ -22,8 +22,9 @@ public class PlayerWeapon : MonoBehaviour
             if (playerState.magicka >= projectilePrefabs[selectedPower].GetComponent<ProjectileScript>().magickaCost)
             {
                 // Normalized next, so the factor of 10 does not change the result; the projectile
-                // moves velocity units per frame.
+                // moves velocity units per frame, in the plane, as the camera's depth is dropped.
                 Vector3 direction = (Camera.main.ScreenToWorldPoint(Input.mousePosition) - transform.position) * 10;
+                direction.z = 0;
                 direction /= direction.magnitude;
 
                 GameObject instance = (GameObject)Instantiate(projectilePrefabs[selectedPower], transform.position, Quaternion.identity);

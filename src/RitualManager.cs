@@ -33,12 +33,15 @@ public class RitualManager : MonoBehaviour
 
         for (int i = 0; i < selectedDetails.Length; i++)
         {
-            // Order does not matter: a match is counted against any placed item, so three distinct
-            // details matched gives 3.
+            // Order does not matter: a detail counts once if any placed item matches it, so only
+            // three distinct details matched gives 3.
             for (int j = 0; j < selectedDetails.Length; j++)
             {
                 if(selectedDetails[i].idSprite.name == ritualItems[j]) // Check if selected items match sprite IDs.
-                    correctCount++;         
+                {
+                    correctCount++;
+                    break;
+                }
             }
         }
 

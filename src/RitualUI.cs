@@ -35,6 +35,15 @@ public class RitualUI : MonoBehaviour
             if (latchedImage.sprite.name != "health_potion" && latchedImage.sprite.name != "magicka_potion")
             {
                 shouldRemove = true;
+
+                // A filled slot gives its item back first, so it is not lost.
+                if (uiImage.sprite != defaultSprite)
+                {
+                    GameObject previous = new GameObject();
+                    previous.AddComponent<SpriteRenderer>().sprite = uiImage.sprite;
+                    previous.SetActive(false);
+                    player.GetComponent<PlayerInventory>().AddItem(previous);
+                }
                 uiImage.sprite = latchedImage.sprite;
 
                 // Item has latched; notify RitualManager.
@@ -53,7 +62,8 @@ public class RitualUI : MonoBehaviour
             // Replace current element with latched element.
             GameObject temp = new GameObject();
             temp.AddComponent<SpriteRenderer>().sprite = uiImage.sprite;
-            // The stored clone is left active in the scene.
+            // Disabled, so the stored clone is kept as the inventory's record and not shown.
+            temp.SetActive(false);
             player.GetComponent<PlayerInventory>().AddItem(Instantiate(temp));
             Destroy(temp);
 

@@ -196,6 +196,8 @@ public class GameTests
     [Fact]
     public void CastHitsEnemyAndShowsRisingFadingDamage()
     {
+        // A camera at the usual depth behind the plane; the bolt still flies in the plane.
+        Camera.main.transform.position = new Vector3(0, 0, -10);
         EnemyScript enemy = SpawnEnemy(0, 4).GetComponent<EnemyScript>();
         int hp = enemy.hp, magicka = State.magicka;
         Vector3 aim = Camera.main.WorldToScreenPoint(enemy.transform.position);
@@ -249,7 +251,7 @@ public class GameTests
         string[] grades() => new[] { 0, 8 }.Select(i => string.Concat(State.GetComponentsInChildren<Image>().Skip(i).Take(8).Select(g => g.sprite.name))).ToArray();
         State.IncrementHP(-5);
         Assert.Equal("##+.....", grades()[0]);
-        Assert.False(State.IncrementHP(20));
+        Assert.True(State.IncrementHP(20));
         Assert.Equal("########", grades()[0]);
 
         int magicka = State.magicka;
@@ -333,6 +335,12 @@ public class GameTests
         Assert.Equal("empty", RitualSprite(1));
         Assert.Equal(items[1], SlotSprite(0).name);
         Assert.False(activate.interactable);
+
+        // A filled slot that takes another item gives its own back.
+        Click("slot0");
+        Click("ritual0");
+        Assert.Equal(items[1], RitualSprite(0));
+        Assert.Equal(items[0], SlotSprite(1).name);
     }
 
     [Fact]
@@ -356,8 +364,14 @@ public class GameTests
     }
 
     [Fact]
-    public void RitualWithWrongItemFails()
+    public void RitualWithWrongItemsFails()
     {
+        // One clued item in all three slots matches one clue, not three.
+        PlaceOnRitual(Enumerable.Repeat(CluedItems()[0], 3).ToArray());
+        Click("activate");
+        Assert.Equal("THE RITUAL FAILED", EndText);
+
+        Play.Build();
         string[] items = CluedItems();
         items[0] = GameObject.Find("data").GetComponentsInChildren<RitualDetail>().Select(d => d.idSprite.name).Except(items).First();
         PlaceOnRitual(items);
