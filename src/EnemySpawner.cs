@@ -33,7 +33,7 @@ public class EnemySpawner : MonoBehaviour
                 float randomY = Random.Range(-3f ,3f);
 
                 // Instantiate at random position.
-                instantiated.Add((GameObject)Instantiate(enemyPresets[randomIndex], new Vector3(randomX, randomY, enemyPresets[randomIndex].transform.position.z), Quaternion.identity));
+                instantiated.Add(Instantiate(enemyPresets[randomIndex], new Vector3(randomX, randomY, enemyPresets[randomIndex].transform.position.z), Quaternion.identity));
 
                 // Random chance to give an item.
                 randomIndex = Random.Range(0, carryableItems.Length * 5);
@@ -53,7 +53,7 @@ public class EnemySpawner : MonoBehaviour
     {
         if (obj != null)
         {
-            instantiated.Add((GameObject)Instantiate(obj, position, Quaternion.identity));
+            instantiated.Add(Instantiate(obj, position, Quaternion.identity));
         }
     }
 }

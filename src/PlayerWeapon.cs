@@ -27,7 +27,7 @@ public class PlayerWeapon : MonoBehaviour
                 direction.z = 0;
                 direction /= direction.magnitude;
 
-                GameObject instance = (GameObject)Instantiate(projectilePrefabs[selectedPower], transform.position, Quaternion.identity);
+                GameObject instance = Instantiate(projectilePrefabs[selectedPower], transform.position, Quaternion.identity);
 
                 ProjectileScript projScript = instance.GetComponent<ProjectileScript>();
                 projScript.direction = direction;

@@ -38,7 +38,7 @@ public class ProjectileScript : MonoBehaviour
                 // Indicator appears half the enemy's scale to its right, at z -2 to draw in front.
                 spawnPosition = new Vector3(spawnPosition.x + other.transform.localScale.x/2, other.transform.position.y, -2);
 
-                GameObject instance = (GameObject)Instantiate(damageIndicator, spawnPosition, Quaternion.identity);
+                GameObject instance = Instantiate(damageIndicator, spawnPosition, Quaternion.identity);
 
                 instance.GetComponent<TextMesh>().text = "-" + damage;
             }
