@@ -34,9 +34,8 @@ public class ProjectileScript : MonoBehaviour
 
             if (damageIndicator != null)
             {
-                Vector3 spawnPosition = other.transform.position;
                 // Indicator appears half the enemy's scale to its right, at z -2 to draw in front.
-                spawnPosition = new Vector3(spawnPosition.x + other.transform.localScale.x/2, other.transform.position.y, -2);
+                Vector3 spawnPosition = new Vector3(other.transform.position.x + other.transform.localScale.x/2, other.transform.position.y, -2);
 
                 GameObject instance = Instantiate(damageIndicator, spawnPosition, Quaternion.identity);
 

@@ -60,12 +60,11 @@ public class RitualUI : MonoBehaviour
         else if(uiImage.sprite != defaultSprite)
         {
             // Replace current element with latched element.
-            GameObject temp = new GameObject();
-            temp.AddComponent<SpriteRenderer>().sprite = uiImage.sprite;
-            // Disabled, so the stored clone is kept as the inventory's record and not shown.
-            temp.SetActive(false);
-            player.GetComponent<PlayerInventory>().AddItem(Instantiate(temp));
-            Destroy(temp);
+            GameObject item = new GameObject();
+            item.AddComponent<SpriteRenderer>().sprite = uiImage.sprite;
+            // Disabled, so it is kept as the inventory's record and not shown.
+            item.SetActive(false);
+            player.GetComponent<PlayerInventory>().AddItem(item);
 
             uiImage.sprite = defaultSprite;
 
