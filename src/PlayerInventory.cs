@@ -12,7 +12,7 @@ public class PlayerInventory : MonoBehaviour
     {
         // Ten slots; hudElements must hold at least ten entries with matching indices.
         items = new GameObject[10];
-        itemCounts = new int[10];
+        itemCounts = new int[items.Length];
 
     }
 

@@ -47,7 +47,7 @@ public class RitualManager : MonoBehaviour
 
         // Fewer than 3 matches ends the game as a failed ritual rather than letting the player
         // retry.
-        if(correctCount<3)
+        if(correctCount<selectedDetails.Length)
             stateHandler.GameOver(StateHandler.EndConditions.Bad_Ritual);
         else
             stateHandler.GameOver(StateHandler.EndConditions.Win);

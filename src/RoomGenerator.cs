@@ -25,7 +25,7 @@ public class RoomGenerator : MonoBehaviour
         while (rooms.Count < roomCount)
         {
             RoomState from = rooms[Random.Range(0, rooms.Count)];
-            int door = Random.Range(0, 4);
+            int door = Random.Range(0, from.neighbours.Length);
 
             if (from.neighbours[door] == null)
             {
