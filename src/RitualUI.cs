@@ -38,12 +38,7 @@ public class RitualUI : MonoBehaviour
 
                 // A filled slot gives its item back first, so it is not lost.
                 if (uiImage.sprite != defaultSprite)
-                {
-                    GameObject previous = new GameObject();
-                    previous.AddComponent<SpriteRenderer>().sprite = uiImage.sprite;
-                    previous.SetActive(false);
-                    player.GetComponent<PlayerInventory>().AddItem(previous);
-                }
+                    GiveItemBack();
                 uiImage.sprite = latchedImage.sprite;
 
                 // Item has latched; notify RitualManager.
@@ -60,11 +55,7 @@ public class RitualUI : MonoBehaviour
         else if(uiImage.sprite != defaultSprite)
         {
             // Replace current element with latched element.
-            GameObject item = new GameObject();
-            item.AddComponent<SpriteRenderer>().sprite = uiImage.sprite;
-            // Disabled, so it is kept as the inventory's record and not shown.
-            item.SetActive(false);
-            player.GetComponent<PlayerInventory>().AddItem(item);
+            GiveItemBack();
 
             uiImage.sprite = defaultSprite;
 
@@ -72,5 +63,15 @@ public class RitualUI : MonoBehaviour
             ritualMngr.UpdateItems(thisIndex, null);
 
         }
+    }
+
+    // Puts the slot's item back in the player's inventory.
+    void GiveItemBack()
+    {
+        GameObject item = new GameObject();
+        item.AddComponent<SpriteRenderer>().sprite = uiImage.sprite;
+        // Disabled, so it is kept as the inventory's record and not shown.
+        item.SetActive(false);
+        player.GetComponent<PlayerInventory>().AddItem(item);
     }
 }
